@@ -1,0 +1,32 @@
+// Stand-in for Unity's engine type, so that the library builds and runs off the engine.
+namespace UnityEngine {
+	public struct Vector4 {
+		public float x;
+
+		public float y;
+
+		public float z;
+
+		public float w;
+
+		public Vector4(float x, float y, float z, float w) {
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
+
+		public static Vector4 zero {
+			get {
+				return new Vector4(0f, 0f, 0f, 0f);
+			}
+		}
+
+		public void Set(float x, float y, float z, float w) {
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
+	}
+}
