@@ -354,6 +354,7 @@ namespace Math3d
         public void Transform(Matrix4x4 mat)
         {
             // The w = 1 centre picks up the matrix translation.
+            m_centerV4.Set(m_center.x, m_center.y, m_center.z, 1);
             Vector4 vt = mat * m_centerV4;
 
             m_center.x = vt.x;
