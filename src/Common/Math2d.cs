@@ -149,7 +149,7 @@ namespace Common {
 				return false;
 			}
 			// A circle whose centre sits exactly on the sector centre gives a zero distance here
-			// and a non-finite direction below.
+			// and a non-finite direction below; the side edges, which start there, then decide.
 			num2 = Mathf.Sqrt(num2);
 			float num3 = 1f / num2;
 			vector.x *= num3;
@@ -159,19 +159,17 @@ namespace Common {
 			if (num4 >= sector.cosHalfAngle) {
 				return true;
 			}
-			// Centres behind the apex, at or beyond 90 degrees from dir, are rejected without
-			// testing the side edges.
-			if (num4 >= 0f) {
-				LineSegment line = default(LineSegment);
-				line.start = sector.center;
-				line.end = sector.center + sector.sideDir1 * sector.radius;
-				if (CollisionTest(ref circle, ref line)) {
-					return true;
-				}
-				line.end = sector.center + sector.sideDir2 * sector.radius;
-				if (CollisionTest(ref circle, ref line)) {
-					return true;
-				}
+			// Otherwise the circle meets the sector only where it meets a side edge, the apex
+			// included, whichever side of the apex its centre lies.
+			LineSegment line = default(LineSegment);
+			line.start = sector.center;
+			line.end = sector.center + sector.sideDir1 * sector.radius;
+			if (CollisionTest(ref circle, ref line)) {
+				return true;
+			}
+			line.end = sector.center + sector.sideDir2 * sector.radius;
+			if (CollisionTest(ref circle, ref line)) {
+				return true;
 			}
 			return false;
 		}

@@ -367,15 +367,15 @@ namespace Math3d
             m_yAxis = mat * m_yAxis;
             m_zAxis = mat * m_zAxis;
 
+            // The lengths of the mapped axes give the scale along each local axis. A uniform
+            // scale of 2 doubles every extent.
+            s_internalCache2[0] = m_xAxis;
+            s_internalCache2[1] = m_yAxis;
+            s_internalCache2[2] = m_zAxis;
+
             m_xAxis = m_xAxis.normalized;
             m_yAxis = m_yAxis.normalized;
             m_zAxis = m_zAxis.normalized;
-
-            // The column lengths of the upper 3×3 give the scale along each local axis. A uniform
-            // scale of 2 doubles every extent.
-            s_internalCache2[0].Set(mat[0, 0], mat[1, 0], mat[2, 0]);
-            s_internalCache2[1].Set(mat[0, 1], mat[1, 1], mat[2, 1]);
-            s_internalCache2[2].Set(mat[0, 2], mat[1, 2], mat[2, 2]);
 
             this.m_extents.x *= s_internalCache2[0].magnitude;
             this.m_extents.y *= s_internalCache2[1].magnitude;
