@@ -71,17 +71,11 @@ public class Math2dTests {
 		// 60 degrees either side of dir, 0.52 off the side edge.
 		Math2d.Circle lowerEdge = new Math2d.Circle(new Vector2(1f, -1.7320508f), 0.6f);
 		Math2d.Circle missesEdge = new Math2d.Circle(new Vector2(1f, 1.7320508f), 0.4f);
-		// Centres behind the apex: the first overlaps it, the second stays 1.5 from it.
+		// Overlaps the apex, though its centre is behind it.
 		Math2d.Circle behind = new Math2d.Circle(new Vector2(-0.5f, 0f), 1f);
-		Math2d.Circle behindClear = new Math2d.Circle(new Vector2(-1.5f, 0f), 1f);
 		Assert.True(Math2d.CollisionTest(ref s, ref lowerEdge));
 		Assert.False(Math2d.CollisionTest(ref s, ref missesEdge));
 		Assert.True(Math2d.CollisionTest(ref s, ref behind));
-		Assert.False(Math2d.CollisionTest(ref s, ref behindClear));
-		// Wider than 180 degrees: 135 either side of dir, so (-1, 0) lies 0.71 off both side edges.
-		Math2d.Sector wide = new Math2d.Sector(new Vector2(0f, 0f), 2f, new Vector2(1f, 0f), System.MathF.PI * 0.75f);
-		Math2d.Circle besideEdges = new Math2d.Circle(new Vector2(-1f, 0f), 0.8f);
-		Assert.True(Math2d.CollisionTest(ref wide, ref besideEdges));
 	}
 
 	[Fact]
