@@ -42,8 +42,8 @@ namespace Math3d {
 		}
 
 		public void Reset() {
-			m_min.Set(99999f, 99999f, 99999f);
-			m_max.Set(-99999f, -99999f, -99999f);
+			m_min.Set(defaultMaxValue, defaultMaxValue, defaultMaxValue);
+			m_max.Set(-defaultMaxValue, -defaultMaxValue, -defaultMaxValue);
 		}
 
 		/// <summary>
