@@ -13,7 +13,7 @@ namespace Math3d
         /// direction methods read it right after refilling it.
         /// </summary>
         private static List<Vector3> s_internalCache = new List<Vector3>(8);
-        private static Vector3[] s_internalCache2 = new Vector3[3];
+        private static Vector3[] s_mappedAxes = new Vector3[3];
 
         /// <summary>
         /// Kept with w = 1 so Transform applies the matrix translation to the centre.
@@ -49,7 +49,7 @@ namespace Math3d
         /// (2,0,0), xx = (4 − 2·2/2)/2 = 1. An empty list divides by zero and gives NaN. Only the
         /// upper triangle is summed and then mirrored, and the fourth row and column stay zero.
         /// </summary>
-        private static Matrix4x4 GetConvarianceMatrix(ref List<Vector3> vertPos)
+        private static Matrix4x4 GetCovarianceMatrix(ref List<Vector3> vertPos)
         {
             float[] meanValue = new float[3];
             float[,] sum = { { 0, 0, 0 }, { 0, 0, 0 }, { 0, 0, 0 } };
@@ -177,10 +177,10 @@ namespace Math3d
             m_extents = Vector3.zero;
         }
 
-        private float ProjectPoint(Vector3 point, Vector3 axis)
+        private float ProjectPoint(Vector3 axis, Vector3 point)
         {
-            float lengthOffSet = Vector3.Dot(axis, point);
-            float d = lengthOffSet * point.magnitude;
+            float lengthOffSet = Vector3.Dot(point, axis);
+            float d = lengthOffSet * axis.magnitude;
             return d;
         }
 
@@ -369,17 +369,17 @@ namespace Math3d
 
             // The lengths of the mapped axes give the scale along each local axis. A uniform
             // scale of 2 doubles every extent.
-            s_internalCache2[0] = m_xAxis;
-            s_internalCache2[1] = m_yAxis;
-            s_internalCache2[2] = m_zAxis;
+            s_mappedAxes[0] = m_xAxis;
+            s_mappedAxes[1] = m_yAxis;
+            s_mappedAxes[2] = m_zAxis;
 
             m_xAxis = m_xAxis.normalized;
             m_yAxis = m_yAxis.normalized;
             m_zAxis = m_zAxis.normalized;
 
-            this.m_extents.x *= s_internalCache2[0].magnitude;
-            this.m_extents.y *= s_internalCache2[1].magnitude;
-            this.m_extents.z *= s_internalCache2[2].magnitude;
+            this.m_extents.x *= s_mappedAxes[0].magnitude;
+            this.m_extents.y *= s_mappedAxes[1].magnitude;
+            this.m_extents.z *= s_mappedAxes[2].magnitude;
 
             computeExtAxis();
         }
