@@ -47,19 +47,17 @@ namespace Common {
 			/// (1,0), a of 90 degrees gives (0,1) and (0,-1).
 			/// </summary>
 			private static void RotateDir(Vector2 centerDir, float cos_a, float sin_a, out Vector2 sideDir1, out Vector2 sideDir2) {
-				float num4 = cos_a;
 				float num5 = -sin_a;
 				sideDir1 = new Vector2(centerDir.x * cos_a - centerDir.y * sin_a, centerDir.x * sin_a + centerDir.y * cos_a);
-				sideDir2 = new Vector2(centerDir.x * num4 - centerDir.y * num5, centerDir.x * num5 + centerDir.y * num4);
+				sideDir2 = new Vector2(centerDir.x * cos_a - centerDir.y * num5, centerDir.x * num5 + centerDir.y * cos_a);
 			}
 
 			private static void RotateDir(Vector2 centerDir, float halfAngle, out Vector2 sideDir1, out Vector2 sideDir2) {
 				float num = Mathf.Cos(halfAngle);
 				float num2 = Mathf.Sin(halfAngle);
-				float num3 = num;
 				float num4 = -num2;
 				sideDir1 = new Vector2(centerDir.x * num - centerDir.y * num2, centerDir.x * num2 + centerDir.y * num);
-				sideDir2 = new Vector2(centerDir.x * num3 - centerDir.y * num4, centerDir.x * num4 + centerDir.y * num3);
+				sideDir2 = new Vector2(centerDir.x * num - centerDir.y * num4, centerDir.x * num4 + centerDir.y * num);
 			}
 
 			public Sector(Vector2 center, float radius, Vector2 dir, float halfAngleRad) {
@@ -208,17 +206,17 @@ namespace Common {
 			if (num > obb.exterts.y) {
 				num = obb.exterts.y;
 			}
-			if (num < 0f - obb.exterts.y) {
-				num = 0f - obb.exterts.y;
+			if (num < -obb.exterts.y) {
+				num = -obb.exterts.y;
 			}
 			vector += num * obb.axis;
-			Vector2 b = new Vector2(0f - obb.axis.y, obb.axis.x);
+			Vector2 b = new Vector2(-obb.axis.y, obb.axis.x);
 			num = VectorDot(ref a, ref b);
 			if (num > obb.exterts.x) {
 				num = obb.exterts.x;
 			}
-			if (num < 0f - obb.exterts.x) {
-				num = 0f - obb.exterts.x;
+			if (num < -obb.exterts.x) {
+				num = -obb.exterts.x;
 			}
 			vector += num * b;
 			return vector;
@@ -234,7 +232,7 @@ namespace Common {
 			if (vector.sqrMagnitude <= circle.radius * circle.radius) {
 				Vector2 a = circle.center - obb.center;
 				float num = VectorDot(ref a, ref obb.axis);
-				if (num < 0f - obb.exterts.y) {
+				if (num < -obb.exterts.y) {
 					return false;
 				}
 				return true;
@@ -248,15 +246,15 @@ namespace Common {
 			if (num > obb.exterts.y) {
 				return false;
 			}
-			if (num < 0f - obb.exterts.y) {
+			if (num < -obb.exterts.y) {
 				return false;
 			}
-			Vector2 b = new Vector2(0f - obb.axis.y, obb.axis.x);
+			Vector2 b = new Vector2(-obb.axis.y, obb.axis.x);
 			num = VectorDot(ref a, ref b);
 			if (num > obb.exterts.x) {
 				return false;
 			}
-			if (num < 0f - obb.exterts.x) {
+			if (num < -obb.exterts.x) {
 				return false;
 			}
 			return true;
@@ -270,7 +268,7 @@ namespace Common {
 			Vector2 vector = end - start;
 			Vector2 a2 = point - start;
 			if (Vector2.Dot(a2, vector) >= 0f) {
-				Vector2 b = new Vector2(0f - vector.y, vector.x);
+				Vector2 b = new Vector2(-vector.y, vector.x);
 				float num = VectorDot(ref a2, ref b);
 				if (Mathf.Abs(num) < 1E-05f && a2.sqrMagnitude <= vector.sqrMagnitude) {
 					return true;
@@ -287,7 +285,7 @@ namespace Common {
 			// A degenerate segment is handled as the single point start, reported only when
 			// strictly inside the circle.
 			if (num > float.Epsilon) {
-				Vector2 vector2 = new Vector2(0f - vector.y, vector.x);
+				Vector2 vector2 = new Vector2(-vector.y, vector.x);
 				vector2.Normalize();
 				Vector2 vector3 = line.start - circle.center;
 				float num3 = VectorDot(ref vector3, ref vector2);
@@ -298,7 +296,7 @@ namespace Common {
 					Vector2 vector4 = circle.center + num3 * vector2;
 					// Reuses vector as the unit direction along the line, rebuilt from the normal.
 					vector.x = vector2.y;
-					vector.y = 0f - vector2.x;
+					vector.y = -vector2.x;
 					Vector2 vector5 = vector4 - num4 * vector;
 					Vector2 vector6 = vector4 + num4 * vector;
 					Vector2 vector7 = line.start - vector5;
@@ -351,9 +349,8 @@ namespace Common {
 		/// </summary>
 		public static Vector2[] Intersect_Line_Circle(Circle circle, LineSegment _line) {
 			Vector2[] array = null;
-			LineSegment lineSegment = _line;
-			Vector2 vector = lineSegment.start - circle.center;
-			Vector2 vector2 = lineSegment.end - circle.center;
+			Vector2 vector = _line.start - circle.center;
+			Vector2 vector2 = _line.end - circle.center;
 			float num = vector2.x - vector.x;
 			float num2 = circle.radius * circle.radius;
 			if (Mathf.Abs(num) > float.Epsilon) {
@@ -370,15 +367,15 @@ namespace Common {
 				}
 				float num11 = 0.5f / num7;
 				// Zero discriminant gives the single tangent point.
-				float num12 = ((!(num10 > 0f)) ? 0f : Mathf.Sqrt(num10));
-				float num13 = (0f - num8 + num12) * num11;
+				float num12 = num10 > 0f ? Mathf.Sqrt(num10) : 0f;
+				float num13 = (-num8 + num12) * num11;
 				if (num10 == 0f) {
 					array = new Vector2[1];
 					array[0].x = circle.center.x + num13;
 					array[0].y = circle.center.y + num4 * num13 + num5;
 					return array;
 				}
-				float num14 = (0f - num8 - num12) * num11;
+				float num14 = (-num8 - num12) * num11;
 				float num15 = num13 - vector.x;
 				float num16 = num14 - vector.x;
 				// Orders the two hits by x so that the first is the smaller x.
@@ -401,7 +398,7 @@ namespace Common {
 			}
 			float num19 = Mathf.Sqrt(num18);
 			if (num18 > 0f) {
-				float num20 = 0f - num19;
+				float num20 = -num19;
 				float num21 = num19 - vector.y;
 				float num22 = num20 - vector.y;
 				// Swaps so the first result has the smaller y.
@@ -434,7 +431,6 @@ namespace Common {
 			float num2 = VectorDot(ref b, ref vector);
 			// Opposite signs mean the projection of the centre falls strictly between the ends.
 			if (num * num2 < 0f) {
-				point = Vector2.zero;
 				float num3 = vector.sqrMagnitude;
 				// Divides by the length; a zero-length segment never reaches here because both
 				// dots are then zero.

@@ -81,7 +81,7 @@ namespace Math3d {
 		}
 
 		private void RecalculateD(Vector3 mpoint) {
-			distance = 0f - Vector3.Dot(mpoint, normal);
+			distance = -Vector3.Dot(mpoint, normal);
 		}
 
 		/// <summary>
