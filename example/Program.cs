@@ -5,7 +5,7 @@ using Math3d;
 using UnityEngine;
 
 /// <summary>
-/// Calls each job of the library once and prints its result.
+/// Calls each query of the library once and prints its result.
 /// </summary>
 public static class Program {
 	private static string Show(Vector2[] points) {
